@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class GunScript : MonoBehaviour
+{
+	private AudioSource[] zombieAudios;
+	public GameObject Bullet_Emitter;
+	public GameObject Bullet;
+	public float Bullet_Forward_Force;
+
+	// Use this for initialization
+	void Start ()
+	{
+		zombieAudios = GetComponents<AudioSource> ();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+
+	}
+	
+	public void playerGunFireButton ()
+	{
+		// The first AudioSource on this object is the gunshot sound.
+		zombieAudios [0].Play ();
+		GameObject Temporary_Bullet_Handler;
+		Temporary_Bullet_Handler = Instantiate (Bullet, Bullet_Emitter.transform.position, Bullet_Emitter.transform.rotation) as GameObject;
+		Rigidbody Temporary_RigidBody;
+		Temporary_RigidBody = Temporary_Bullet_Handler.GetComponent<Rigidbody> ();
+		Vector3 v3BulletPosition = new Vector3(0f, 0f, Bullet_Forward_Force);
+		// Local forward force is turned into world space, so the bullet flies where the gun
+		// points.
+		Temporary_RigidBody.GetComponent<Rigidbody>().velocity = transform.TransformDirection(v3BulletPosition);
+		// The bullet is removed after half a second even if it hits nothing.
+		Destroy (Temporary_Bullet_Handler, 0.5f);
+	}
+}
