@@ -85,7 +85,9 @@ public class ZombieInteligent : MonoBehaviour
 				float distanceToPlayer = Vector3.Distance (transform.position, mainPlayer.transform.position);//Calculate distance between player and zombie
 				if (distanceToPlayer > zombieSenseDistance) {
 					anim.SetInteger ("zombieState", 0);
-					zombieAudios [0].Stop ();
+					if (!isZombieActivated) {
+						zombieAudios [0].Stop ();
+					}
 					zombieAudios [1].Stop ();
 					// Once a zombie has sensed the player, it keeps chasing after the player moves
 					// beyond 40 units.

@@ -47,6 +47,7 @@ public class GameTests
 		GameObject.Find ("Player").transform.position = new Vector3 (0f, 0f, -100f);
 		Run (0.5f);
 		Assert.Equal (12f, zombies [0].transform.position.z, 3);
+		Printed (2, "Zombie plays walk");
 	}
 
 	[Fact]
