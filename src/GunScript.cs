@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GunScript : MonoBehaviour
 {
-	private AudioSource[] zombieAudios;
+	private AudioSource[] gunAudios;
 	public GameObject Bullet_Emitter;
 	public GameObject Bullet;
 	public float Bullet_Forward_Force;
@@ -10,7 +10,7 @@ public class GunScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		zombieAudios = GetComponents<AudioSource> ();
+		gunAudios = GetComponents<AudioSource> ();
 	}
 	
 	// Update is called once per frame
@@ -22,7 +22,7 @@ public class GunScript : MonoBehaviour
 	public void playerGunFireButton ()
 	{
 		// The first AudioSource on this object is the gunshot sound.
-		zombieAudios [0].Play ();
+		gunAudios [0].Play ();
 		GameObject Temporary_Bullet_Handler;
 		Temporary_Bullet_Handler = Instantiate (Bullet, Bullet_Emitter.transform.position, Bullet_Emitter.transform.rotation) as GameObject;
 		Rigidbody Temporary_RigidBody;
