@@ -23,15 +23,11 @@ public class GunScript : MonoBehaviour
 	{
 		// The first AudioSource on this object is the gunshot sound.
 		gunAudios [0].Play ();
-		GameObject Temporary_Bullet_Handler;
-		Temporary_Bullet_Handler = Instantiate (Bullet, Bullet_Emitter.transform.position, Bullet_Emitter.transform.rotation) as GameObject;
-		Rigidbody Temporary_RigidBody;
-		Temporary_RigidBody = Temporary_Bullet_Handler.GetComponent<Rigidbody> ();
-		Vector3 v3BulletPosition = new Vector3(0f, 0f, Bullet_Forward_Force);
+		GameObject firedBullet = Instantiate (Bullet, Bullet_Emitter.transform.position, Bullet_Emitter.transform.rotation);
 		// Local forward force is turned into world space, so the bullet flies where the gun
 		// points.
-		Temporary_RigidBody.GetComponent<Rigidbody>().velocity = transform.TransformDirection(v3BulletPosition);
+		firedBullet.GetComponent<Rigidbody> ().velocity = transform.TransformDirection (new Vector3 (0f, 0f, Bullet_Forward_Force));
 		// The bullet is removed after half a second even if it hits nothing.
-		Destroy (Temporary_Bullet_Handler, 0.5f);
+		Destroy (firedBullet, 0.5f);
 	}
 }
