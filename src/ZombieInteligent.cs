@@ -15,7 +15,7 @@ public class ZombieInteligent : MonoBehaviour
 	private Animator anim;//to add animation script of the zombie
 	private GameObject mainPlayer;
 	private AudioSource[] zombieAudios;
-	private AudioSource[] mainPlayerAudioSource;
+	private AudioSource[] mainPlayerAudios;
 	private Text txtHealth;
 	private Text txtZombiesLeft;
 
@@ -33,7 +33,7 @@ public class ZombieInteligent : MonoBehaviour
 		isGameOver = false;
 		totalPlayerHealth = 100;
 		mainPlayer = GameObject.FindGameObjectWithTag ("mainplayer");
-		mainPlayerAudioSource = GameObject.FindGameObjectWithTag ("MainCamera").GetComponents<AudioSource> ();
+		mainPlayerAudios = GameObject.FindGameObjectWithTag ("MainCamera").GetComponents<AudioSource> ();
 		anim = GetComponent<Animator> ();
 		zombieAudios = GetComponents<AudioSource> ();
 		txtHealth = GameObject.Find ("PlayerHealth").GetComponent<Text> ();
@@ -58,8 +58,8 @@ public class ZombieInteligent : MonoBehaviour
 				zombieAudios [0].Stop ();
 				zombieAudios [1].Stop ();
 				zombieAudios [2].Stop ();
-				mainPlayerAudioSource [0].Stop ();
-				mainPlayerAudioSource [1].Play ();
+				mainPlayerAudios [0].Stop ();
+				mainPlayerAudios [1].Play ();
 				// The isGameOver flag makes sure only the first zombie to notice zero health
 				// schedules this restart.
 				Invoke ("restartGame", 2.5f);//Reset game
@@ -110,8 +110,8 @@ public class ZombieInteligent : MonoBehaviour
 						zombieAudios [0].Stop ();
 					}
 					//play main player Audio Source And Attacked:Attacked Music
-					if (!mainPlayerAudioSource [0].isPlaying) {
-						mainPlayerAudioSource [0].Play ();
+					if (!mainPlayerAudios [0].isPlaying) {
+						mainPlayerAudios [0].Play ();
 						// Damage is applied once each time the player's hurt sound finishes, not
 						// once per frame. So 100 health ends after five hits.
 						totalPlayerHealth -= 20;
@@ -161,8 +161,8 @@ public class ZombieInteligent : MonoBehaviour
 	}
 	private void allZombiesDead ()
 	{
-		mainPlayerAudioSource [0].Stop ();
-		mainPlayerAudioSource [1].Stop ();
+		mainPlayerAudios [0].Stop ();
+		mainPlayerAudios [1].Stop ();
 		zombieAudios [0].Stop ();
 		zombieAudios [1].Stop ();
 		zombieAudios [2].Stop ();
